@@ -1,0 +1,20 @@
+namespace TheGameNamespace;
+
+
+/// <summary>
+/// The main class.
+/// </summary>
+internal static class Program
+{
+    /// <summary>
+    /// The main entry point for the application.
+    /// </summary>
+    static void Main(string[] args)
+    {
+        // Run blocks until the game exits, and using then disposes it.
+        using (TheGame game = new TheGame())
+        {
+            game.Run();
+        }
+    }
+}
