@@ -4,8 +4,6 @@ using Microsoft.Xna.Framework.Input;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TheGame.Drawing;
-using TheGame.geometry;
 
 namespace TheGameNamespace
 {
@@ -562,7 +560,7 @@ namespace TheGameNamespace
             }
             else
             {
-                Enemy possibleHit = TheGame.globals.g_Enemies.CheckCollision(oldPos, pos, radius, ref collisionNormal, false);
+                Enemy possibleHit = TheGame.globals.g_Enemies.CheckCollision(oldPos, pos, radius, ref collisionNormal, false, null, false);
                 if (possibleHit != null)
                 {
                     pos = oldPos;

@@ -11,5 +11,6 @@ namespace TheGameNamespace
 		EnemyGround		= 0x04,
 		EnemyProjectile	= 0x08,
 		EnemyFlying		= 0x10,
+		IsCollidable	= 0x20,
 	};
 }

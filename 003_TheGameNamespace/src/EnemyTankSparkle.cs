@@ -206,7 +206,7 @@ namespace TheGameNamespace
                             return;
                         }
                         //Collision with enemy
-                        Enemy hitEnemy = TheGame.globals.g_Enemies.CheckCollision(lastPt, pos, radius, ref collisionPt, false, this);
+                        Enemy hitEnemy = TheGame.globals.g_Enemies.CheckCollision(lastPt, pos, radius, ref collisionPt, false, this, false);
                         if (hitEnemy != null && hitEnemy != this)
                         {
                             stateTime = 1.5f;

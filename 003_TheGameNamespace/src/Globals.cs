@@ -13,7 +13,7 @@ namespace TheGameNamespace
     /// A single shared instance is reachable through TheGame.globals. It holds the managers and
     /// settings that other classes read directly.
     /// </summary>
-    public class Globals : Game
+    public class Globals
     {
         public ContentManager   g_Content;
         public Maps             g_Map;
