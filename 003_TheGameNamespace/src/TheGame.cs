@@ -48,6 +48,9 @@ namespace TheGameNamespace
             graphics.PreferredBackBufferHeight = 720;
             graphics.ApplyChanges();
 
+            // The controller stand-in, for machines with no controller.
+            VirtualGamePad.Attach(this);
+
             Content.RootDirectory = "Content";
 
             globals                     = new Globals();

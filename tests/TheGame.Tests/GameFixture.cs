@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Runtime.ExceptionServices;
 using System.Threading;
+using Microsoft.Xna.Framework.Input;
 using TheGameNamespace;
 using Xunit;
 
@@ -59,6 +60,48 @@ namespace TheGame.Tests
                 for (int i = 0; i < maxFrames && !condition(); i++) Game.RunOneFrame();
                 return condition();
             });
+        }
+
+        /// <summary>
+        /// Presses a button of the controller stand-in for one frame, then lets it go.
+        /// </summary>
+        public void Press(Buttons button)
+        {
+            Run(() =>
+            {
+                VirtualGamePad.SetButton(button, true);
+                Game.RunOneFrame();
+                VirtualGamePad.SetButton(button, false);
+                Game.RunOneFrame();
+            });
+        }
+
+        /// <summary>
+        /// Empties the screen stack and shows the start screen, as after the splash.
+        /// </summary>
+        public void ToStartScreen()
+        {
+            Run(() =>
+            {
+                ScreenManager screens = TheGameNamespace.TheGame.globals.g_Screens;
+                while (screens.GetActiveScreen() != ScreenManager.ScreenType.None)
+                    screens.RemoveActiveScreen(screens.GetActiveScreen());
+                TheGameNamespace.TheGame.UnloadCurrentLevel();
+                screens.AddActiveScreen(ScreenManager.ScreenType.Start);
+                Game.RunOneFrame();
+            });
+        }
+
+        /// <summary>
+        /// From the start screen, opens the main menu and selects its item at index.
+        /// </summary>
+        public void SelectMainMenuItem(int index)
+        {
+            ToStartScreen();
+            Press(Buttons.A);
+            for (int i = 0; i < index; i++)
+                Press(Buttons.DPadDown);
+            Press(Buttons.A);
         }
 
         public ScreenManager.ScreenType ActiveScreen
