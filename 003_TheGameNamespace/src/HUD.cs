@@ -51,6 +51,11 @@ namespace TheGameNamespace
         public void Draw(SpriteBatch spriteBatch)
         {
 
+            // The HUD is laid out for the console's title-safe area, the inner 80% of the screen,
+            // which keeps it clear of the black side bars.
+            Rectangle titleSafeArea = TheGame.globals.g_Viewport.Bounds;
+            titleSafeArea.Inflate(-titleSafeArea.Width / 10, -titleSafeArea.Height / 10);
+
             Vector2 drawPos = Vector2.Zero;
             //first Time remaining
             drawPos.X = TheGame.globals.g_Viewport.Width/2;
@@ -60,20 +65,20 @@ namespace TheGameNamespace
             Vector2 strSize = Fonts.HudTimeFont.MeasureString(drawString);
             Vector2 strHalfSize = new Vector2((int)(strSize.X / 2), (int)(strSize.Y / 2));
             // Pushes the timer down so its top edge stays within the title-safe area.
-            if (drawPos.Y - strSize.Y / 2 < TheGame.globals.g_Viewport.TitleSafeArea.Top)
-                drawPos.Y = TheGame.globals.g_Viewport.TitleSafeArea.Top + strSize.Y / 2;
+            if (drawPos.Y - strSize.Y / 2 < titleSafeArea.Top)
+                drawPos.Y = titleSafeArea.Top + strSize.Y / 2;
                 
             spriteBatch.DrawString(Fonts.HudTimeFont, drawString, drawPos, Color.Black, 0, strHalfSize, 1.0f, SpriteEffects.None, TheGame.globals.g_DrawLayers.HUD);
 
             //now lives
             drawPos = Vector2.Zero;
             Vector2 extraLivesPos = Vector2.Zero;
-            drawPos.X = TheGame.globals.g_Viewport.TitleSafeArea.Left;
+            drawPos.X = titleSafeArea.Left;
             drawPos.X = drawPos.X + 35;
             drawPos.Y = TheGame.globals.g_Viewport.Height;
             // Anchored from the title-safe bottom; the viewport-height value written first is
             // overwritten.
-            drawPos.Y = TheGame.globals.g_Viewport.TitleSafeArea.Bottom;
+            drawPos.Y = titleSafeArea.Bottom;
             drawPos.Y = drawPos.Y - 45;
             extraLives.Draw(spriteBatch, drawPos, .5f, 0, TheGame.globals.g_DrawLayers.HUD);
             extraLivesPos = drawPos;
@@ -108,7 +113,7 @@ namespace TheGameNamespace
             scorePos.X = scorePos.X + TheGame.globals.g_Defines.viewableScreenWidth / 2;
             // Only this assignment decides X; the score ends up right-aligned 40 pixels in from
             // the title-safe right edge.
-            scorePos.X = TheGame.globals.g_Viewport.TitleSafeArea.Right;
+            scorePos.X = titleSafeArea.Right;
             scorePos.X = scorePos.X - 40;
             scorePos.X = scorePos.X - strSize.X / 2;
             strHalfSize.X = (int)(strSize.X / 2);

@@ -260,6 +260,7 @@ namespace TheGameNamespace
             if (TheGame.playerTank != null)
             {
                 TheGame.playerTank.pos = startPos;
+                TheGame.globals.g_Camera.worldPos = startPos;
             }
         }
 

@@ -45,9 +45,18 @@ namespace TheGame.Tests
             return value;
         }
 
+        /// <summary>
+        /// One frame of one fixed step (1/60 s), however long the test took since the last one.
+        /// </summary>
+        void Step()
+        {
+            Game.ResetElapsedTime();
+            Game.RunOneFrame();
+        }
+
         public void Frames(int count)
         {
-            Run(() => { for (int i = 0; i < count; i++) Game.RunOneFrame(); });
+            Run(() => { for (int i = 0; i < count; i++) Step(); });
         }
 
         /// <summary>
@@ -57,7 +66,7 @@ namespace TheGame.Tests
         {
             return Get(() =>
             {
-                for (int i = 0; i < maxFrames && !condition(); i++) Game.RunOneFrame();
+                for (int i = 0; i < maxFrames && !condition(); i++) Step();
                 return condition();
             });
         }
@@ -70,9 +79,9 @@ namespace TheGame.Tests
             Run(() =>
             {
                 VirtualGamePad.SetButton(button, true);
-                Game.RunOneFrame();
+                Step();
                 VirtualGamePad.SetButton(button, false);
-                Game.RunOneFrame();
+                Step();
             });
         }
 
@@ -86,9 +95,13 @@ namespace TheGame.Tests
                 ScreenManager screens = TheGameNamespace.TheGame.globals.g_Screens;
                 while (screens.GetActiveScreen() != ScreenManager.ScreenType.None)
                     screens.RemoveActiveScreen(screens.GetActiveScreen());
-                TheGameNamespace.TheGame.UnloadCurrentLevel();
+                // As the game's own Quit Level does: the level is unloaded and the tank reset.
+                TheGameNamespace.TheGame.globals.g_GameMode.lives = 3;
+                screens.ToMainMenu();
+                while (screens.GetActiveScreen() != ScreenManager.ScreenType.None)
+                    screens.RemoveActiveScreen(screens.GetActiveScreen());
                 screens.AddActiveScreen(ScreenManager.ScreenType.Start);
-                Game.RunOneFrame();
+                Step();
             });
         }
 
@@ -102,6 +115,41 @@ namespace TheGame.Tests
             for (int i = 0; i < index; i++)
                 Press(Buttons.DPadDown);
             Press(Buttons.A);
+        }
+
+        /// <summary>
+        /// Holds a button of the controller stand-in down for some frames, then lets it go.
+        /// </summary>
+        public void Hold(Buttons button, int frames)
+        {
+            Run(() => VirtualGamePad.SetButton(button, true));
+            Frames(frames);
+            Run(() => VirtualGamePad.SetButton(button, false));
+            Frames(1);
+        }
+
+        /// <summary>
+        /// Start screen, Play, the difficulty at its menu index, then the level at its index.
+        /// </summary>
+        public void PlayLevel(int difficulty, int level)
+        {
+            ToStartScreen();
+            Press(Buttons.A);
+            Press(Buttons.A);
+            // The difficulty menu opens on Normal.
+            for (int i = 1; i > difficulty; i--)
+                Press(Buttons.DPadUp);
+            for (int i = 1; i < difficulty; i++)
+                Press(Buttons.DPadDown);
+            Press(Buttons.A);
+            for (int i = 0; i < level; i++)
+                Press(Buttons.DPadDown);
+            Press(Buttons.A);
+        }
+
+        public void EndCountdown()
+        {
+            FramesUntil(() => !TheGameNamespace.TheGame.globals.g_SpawnCountdown.isActive, 600);
         }
 
         public ScreenManager.ScreenType ActiveScreen
