@@ -8,9 +8,9 @@ namespace TheGame.Tests
 {
     /// <summary>
     /// Playing the levels from the program's start. Difficulty menu: Easy 0, Normal 1, Hard 2,
-    /// ASCII Kicker 3, No Bomb 4, Bomb Only 5, Survival 6. The first level, Begin, is 14 by 26
-    /// tiles of 64 units; the tank starts at (480, 1504) and a wall fills row 20 (y 1280 to
-    /// 1344) but for a gap at columns 6 to 8.
+    /// ASCII Kicker 3, No Bomb 4, Bomb Only 5, Survival 6. The first level, Begin, is 20 by 26
+    /// tiles of 64 units; the tank starts at (640, 1504) and a wall fills row 20 (y 1280 to
+    /// 1344) but for a gap at columns 9 to 11.
     /// </summary>
     [Collection("Game")]
     public class PlayTests
@@ -60,7 +60,7 @@ namespace TheGame.Tests
             Assert.Equal(ScreenManager.ScreenType.Game, game.ActiveScreen);
             Assert.Equal("Begin", game.Get(() => globals.g_GameMode.saveLevelNames[globals.g_GameMode.currentSaveLevelIndex]));
             Assert.True(game.Get(() => globals.g_SpawnCountdown.isActive));
-            Assert.Equal(new Vector2(480, 1504), game.Get(() => tank.pos));
+            Assert.Equal(new Vector2(640, 1504), game.Get(() => tank.pos));
             // The world waits while the countdown runs.
             float time = game.Get(() => globals.g_GameMode.timeRemaining);
             game.Frames(10);
@@ -89,7 +89,7 @@ namespace TheGame.Tests
         {
             PlayBegin();
             game.Run(() => tank.numShotsToKill = 1000);
-            Enemy turret = PlaceEnemy(EnemyManager.EnemyType.Turret_Small, new Vector2(480, 1504 - 250));
+            Enemy turret = PlaceEnemy(EnemyManager.EnemyType.Turret_Small, new Vector2(640, 1504 - 250));
             int score = game.Get(() => globals.g_GameMode.score);
             for (int i = 0; i < 40 && !game.Get(() => turret.shouldDelete); i++)
                 game.Hold(Buttons.RightTrigger, 20);
@@ -103,7 +103,7 @@ namespace TheGame.Tests
         {
             PlayBegin();
             game.Run(() => tank.numShotsToKill = 1000);
-            Enemy turret = PlaceEnemy(EnemyManager.EnemyType.Turret_Small, new Vector2(480, 1504 - 300));
+            Enemy turret = PlaceEnemy(EnemyManager.EnemyType.Turret_Small, new Vector2(640, 1504 - 300));
             game.Run(() => VirtualGamePad.SetButton(Buttons.RightShoulder, true));
             Assert.True(game.FramesUntil(() => tank.isNuking, 120));
             game.Frames(20);
@@ -117,7 +117,7 @@ namespace TheGame.Tests
         public void EnemyShotKillsTheTankAndItRespawnsWithALifeLess()
         {
             PlayBegin();
-            PlaceEnemy(EnemyManager.EnemyType.Turret_Small, new Vector2(480, 1504 - 250));
+            PlaceEnemy(EnemyManager.EnemyType.Turret_Small, new Vector2(640, 1504 - 250));
             Assert.True(game.FramesUntil(() => tank.deathAnimTimeRemaining > 0, 600));
             Assert.True(game.FramesUntil(() => globals.g_GameMode.lives == 2, 200));
             Assert.True(game.Get(() => globals.g_SpawnCountdown.isActive));
@@ -143,7 +143,7 @@ namespace TheGame.Tests
             Assert.Equal(ScreenManager.ScreenType.Game, game.ActiveScreen);
             Assert.Equal(3, game.Get(() => globals.g_GameMode.lives));
             Assert.Equal(0, game.Get(() => globals.g_GameMode.score));
-            Assert.Equal(new Vector2(480, 1504), game.Get(() => tank.pos));
+            Assert.Equal(new Vector2(640, 1504), game.Get(() => tank.pos));
 
             game.EndCountdown();
             game.Run(() => { globals.g_GameMode.lives = 1; globals.g_GameMode.timeRemaining = 0.05f; });
@@ -158,8 +158,8 @@ namespace TheGame.Tests
         public void ReachingTheGoalWinsAndNextLevelLoadsTheNext()
         {
             PlayBegin();
-            // Begin's goal is at (448, 192).
-            game.Run(() => tank.pos = new Vector2(448, 230));
+            // Begin's goal is at (640, 192).
+            game.Run(() => tank.pos = new Vector2(640, 230));
             game.Frames(2);
             Assert.Equal(ScreenManager.ScreenType.Victory, game.ActiveScreen);
             game.Press(Buttons.A);
