@@ -9,7 +9,7 @@ namespace TheGameNamespace
     //-----------------------------------------------------------------------------
     // MapEditor Class
     //-----------------------------------------------------------------------------
-    public class MapEditor
+    public partial class MapEditor
     {
         /// <summary>
         /// currEdit indexes into this array and must stay between 0 and 3.
@@ -44,9 +44,9 @@ namespace TheGameNamespace
         }
 
         //-----------------------------------------------------------------------------
-        // MapEditor LoadContent()
+        // MapEditor LoadEditPanels()
         //-----------------------------------------------------------------------------
-        public void LoadContent()
+        public void LoadEditPanels()
         {
             ContentManager content = TheGame.globals.g_Content;
             sprite = content.Load<Texture2D>( "SpriteSheet" );
@@ -62,9 +62,9 @@ namespace TheGameNamespace
         }
 
         //-----------------------------------------------------------------------------
-        // MapEditor Draw()
+        // MapEditor DrawEditPanels()
         //-----------------------------------------------------------------------------
-        public void Draw( GameTime gameTime, SpriteBatch sb, GraphicsDevice graDevice, Vector2 screenpos )
+        public void DrawEditPanels( GameTime gameTime, SpriteBatch sb, GraphicsDevice graDevice, Vector2 screenpos )
         {
             // Three edit panels side by side at x = 0, 336 and 640.
             sb.Draw( editbox, new Vector2( 0, 0 ), Color.White );

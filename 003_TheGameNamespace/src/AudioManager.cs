@@ -18,6 +18,10 @@ namespace TheGameNamespace
             public float timePlayed;
             public float timeRemaining;
             public string soundName;
+            /// <summary>
+            /// The playing sound, kept so it can be stopped, paused and resumed.
+            /// </summary>
+            public SoundEffectInstance instance;
 
         }
 
@@ -54,6 +58,11 @@ namespace TheGameNamespace
             // yet.
             for (int q = activeGameSounds.Count - 1; q >= 0; q--)
             {
+                // A paused sound keeps its entry until it is resumed.
+                if (activeGameSounds[q].instance.State == SoundState.Paused)
+                {
+                    continue;
+                }
                 activeGameSounds[q].timePlayed += updateTime;
                 activeGameSounds[q].timeRemaining -= updateTime;
 
@@ -164,10 +173,13 @@ namespace TheGameNamespace
                         }
                     }
                 }
-                soundEffectLookup[soundName].Play((TheGame.globals.g_Defines.gameVolume / 100.0f), 0, 0);
+                SoundEffectInstance instance = soundEffectLookup[soundName].CreateInstance();
+                instance.Volume = (TheGame.globals.g_Defines.gameVolume / 100.0f);
+                instance.Play();
 
                 SoundEffectData newSoundEffect = new SoundEffectData();
                 newSoundEffect.soundName = soundName;
+                newSoundEffect.instance = instance;
                 newSoundEffect.timePlayed = 0.0f;
                 // Duration is converted to seconds, for example a 450 ms clip gives 0.45 seconds
                 // of tracked lifetime.
@@ -179,10 +191,35 @@ namespace TheGameNamespace
 
         public void StopGameSounds()
         {
+            foreach (SoundEffectData sound in activeGameSounds)
+            {
+                if (sound.instance.State != SoundState.Stopped)
+                {
+                    sound.instance.Stop();
+                }
+            }
         }
 
+        /// <summary>
+        /// false pauses the game sounds that are playing; true resumes the ones that are paused.
+        /// </summary>
         public void PauseResumeGameSounds(bool resumeSounds)
         {
+            SoundState queriedState = resumeSounds ? SoundState.Paused : SoundState.Playing;
+            foreach (SoundEffectData sound in activeGameSounds)
+            {
+                if (sound.instance.State == queriedState)
+                {
+                    if (resumeSounds)
+                    {
+                        sound.instance.Resume();
+                    }
+                    else
+                    {
+                        sound.instance.Pause();
+                    }
+                }
+            }
         }
 
         public void PlayMusic(string musicSoundName)

@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Media;
 
 namespace TheGameNamespace
 {
-    public class MapEditor
+    public partial class MapEditor
     {        
         bool rightTriggerDown;
         bool leftTriggerDown;
@@ -30,6 +30,8 @@ namespace TheGameNamespace
             cursor = new SpriteAnimatingObject();
             cursor.AddAnim("idle", "Textures/Tank/cursor", 1, TheGame.globals.g_Defines.animFPS, true);
             cursor.PlayAnim("idle");
+
+            LoadEditPanels();
         }
 
         public void Update(GameTime gameTime)
@@ -82,6 +84,7 @@ namespace TheGameNamespace
             int mapTextureSize = TheGame.globals.g_Map.GetMapTextureSize();
             mapX = mapX / mapTextureSize;
             mapY = mapY / mapTextureSize;
+            TheGame.globals.g_Map.EditTilePos = new Point(mapX, mapY);
 
             // Every edit below indexes currentMap with mapX and mapY, so all editing is skipped
             // while the cursor is outside the map.
@@ -739,6 +742,8 @@ namespace TheGameNamespace
             // A layer depth of 0.1 with BackToFront sorting draws this text over content at higher
             // depths.
             spriteBatch.DrawString(Fonts.HudScoreFont, text, textPos, Color.Red, 0.0f, origin, 1.0f, SpriteEffects.None, 0.1f);
+
+            DrawEditPanels(gameTime, spriteBatch, graphicsDevice, screenPos);
 
             spriteBatch.End();
         }

@@ -44,6 +44,10 @@ namespace TheGameNamespace
         /// Where the player tank is put when the map is loaded, in world units.
         /// </summary>
         public Vector2      startPos;
+        /// <summary>
+        /// The tile under the map editor's cursor.
+        /// </summary>
+        public Point        EditTilePos;
 
         protected int           mapTextureSize = 64;
         protected Texture2D[]   mapTextures;

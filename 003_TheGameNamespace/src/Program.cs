@@ -14,6 +14,8 @@ internal static class Program
         // Run blocks until the game exits, and using then disposes it.
         using (TheGame game = new TheGame())
         {
+            // "TheGame edit" starts the map editor instead of the menus.
+            TheGame.globals.isEditMapModeActive = (args.Length > 0 && args[0] == "edit");
             game.Run();
         }
     }

@@ -267,8 +267,12 @@ namespace TheGameNamespace
 
             globals.g_Input.Update();
             globals.g_Audio.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
-            // Only the top screen runs. UpdateGame runs only when the game screen is on top.
-            globals.g_Screens.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
+            // Edit mode runs the map editor instead of the screens, as Draw does.
+            if (globals.isEditMapModeActive)
+                globals.g_MapEditor.Update(gameTime);
+            else
+                // Only the top screen runs. UpdateGame runs only when the game screen is on top.
+                globals.g_Screens.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
             base.Update(gameTime);
         }
 

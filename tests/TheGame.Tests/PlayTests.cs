@@ -182,6 +182,25 @@ namespace TheGame.Tests
         }
 
         [Fact]
+        public void PausingPausesTheSoundEffectsAndResumingResumesThem()
+        {
+            PlayBegin();
+            // The shot's sound is playing when the pause opens.
+            game.Run(() => { tank.numShotsToKill = 1000; VirtualGamePad.SetButton(Buttons.RightTrigger, true); });
+            game.Frames(1);
+            game.Run(() => VirtualGamePad.SetButton(Buttons.RightTrigger, false));
+            var shot = game.Get(() => globals.g_Audio.activeGameSounds.Find(s => s.soundName == "TankBullet").instance);
+            Assert.Equal(Microsoft.Xna.Framework.Audio.SoundState.Playing, game.Get(() => shot.State));
+            game.Press(Buttons.Start);
+            Assert.Equal(Microsoft.Xna.Framework.Audio.SoundState.Paused, game.Get(() => shot.State));
+            game.Frames(30);
+            Assert.Equal(Microsoft.Xna.Framework.Audio.SoundState.Paused, game.Get(() => shot.State));
+            // Resume Game
+            game.Press(Buttons.A);
+            Assert.Equal(Microsoft.Xna.Framework.Audio.SoundState.Playing, game.Get(() => shot.State));
+        }
+
+        [Fact]
         public void TrialLocksLaterLevelsAndModes()
         {
             game.PlayLevel(Normal, 4);
