@@ -60,15 +60,16 @@ namespace TheGameNamespace
 		}
 
 		/// <summary>
-		/// Writes the same map and enemy files to two locations. File names are the level name plus
-		/// "map.txt" or "enemy.txt".
+		/// Writes the same map and enemy files to two locations: the working folder and the game's
+		/// level folder, which Load Level reads. File names are the level name plus "map.txt" or
+		/// "enemy.txt".
 		/// </summary>
 		public void WriteLevel(string levelName)
 		{
-			TheGame.globals.g_Map.WriteMapFile(".\\" + levelName + "map.txt");
-			TheGame.globals.g_Enemies.WriteEnemyFile(".\\" + levelName + "enemy.txt");
-			TheGame.globals.g_Map.WriteMapFile("C:\\sd\\xna\\Attanck3\\SpriteDraw\\SpriteDrawContent\\Levels\\" + levelName + "map.txt");
-			TheGame.globals.g_Enemies.WriteEnemyFile("C:\\sd\\xna\\Attanck3\\SpriteDraw\\SpriteDrawContent\\Levels\\" + levelName + "enemy.txt");
+			TheGame.globals.g_Map.WriteMapFile("./" + levelName + "map.txt");
+			TheGame.globals.g_Enemies.WriteEnemyFile("./" + levelName + "enemy.txt");
+			TheGame.globals.g_Map.WriteMapFile("Content/Levels/" + levelName + "map.txt");
+			TheGame.globals.g_Enemies.WriteEnemyFile("Content/Levels/" + levelName + "enemy.txt");
 		}
 
 		/// <summary>
