@@ -51,8 +51,8 @@ namespace TheGameNamespace
         public void Draw(SpriteBatch spriteBatch)
         {
 
-            // The HUD is laid out for the console's title-safe area, the inner 80% of the screen,
-            // which keeps it clear of the black side bars.
+            // The HUD is laid out for the console's title-safe area, the inner 80% of the screen.
+            // On a desktop the viewport's own TitleSafeArea is the whole screen.
             Rectangle titleSafeArea = TheGame.globals.g_Viewport.Bounds;
             titleSafeArea.Inflate(-titleSafeArea.Width / 10, -titleSafeArea.Height / 10);
 
