@@ -61,19 +61,31 @@ namespace TheGameNamespace
             // radius of a vertex.
             Vector2 diffVec = aarPoints[0] - end;
             if (diffVec.Length() < radius)
+            {
+                intersectionPt = aarPoints[0];
                 return true;
+            }
 
             diffVec = aarPoints[1] - end;
             if (diffVec.Length() < radius)
+            {
+                intersectionPt = aarPoints[1];
                 return true;
+            }
 
             diffVec = aarPoints[2] - end;
             if (diffVec.Length() < radius)
+            {
+                intersectionPt = aarPoints[2];
                 return true;
+            }
 
             diffVec = aarPoints[3] - end;
             if (diffVec.Length() < radius)
+            {
+                intersectionPt = aarPoints[3];
                 return true;
+            }
 
             //no collision if we make it here!
             return false;
@@ -104,15 +116,24 @@ namespace TheGameNamespace
 
             Vector2 diffVec = tri1 - end;
             if (diffVec.Length() < radius)
+            {
+                intersectionPt = tri1;
                 return true;
+            }
 
             diffVec = tri2 - end;
             if (diffVec.Length() < radius)
+            {
+                intersectionPt = tri2;
                 return true;
+            }
 
             diffVec = tri3 - end;
             if (diffVec.Length() < radius)
+            {
+                intersectionPt = tri3;
                 return true;
+            }
 
             //no collision if we make it here!
             return false;

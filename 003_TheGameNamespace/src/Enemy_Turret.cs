@@ -369,6 +369,8 @@ namespace TheGameNamespace
       analogRotation = initRot;
       turretRotation = initRot;
       analogTurretRotation = initRot;
+      // The hidden base field is what WriteEnemyDataToStream saves.
+      base.turretRotation = initRot;
     }
 
     public override void Draw(SpriteBatch spriteBatch,

@@ -329,6 +329,15 @@ namespace TheGameNamespace
 			TheGame.playerTank.rotation							= 0.0f;
 
 			TheGame.globals.g_GameMode.timeRemainingLevelDefault		= levelInitialTimes[levelIndex];
+			// The difficulty's time bonus or penalty, as StartGame gives it.
+			if ( currentGameType == GameType.Easy )
+			{
+				TheGame.globals.g_GameMode.timeRemainingLevelDefault	+= 30.0f;
+			}
+			if ( currentGameType == GameType.Hard || currentGameType == GameType.Nightmare )
+			{
+				TheGame.globals.g_GameMode.timeRemainingLevelDefault	-= 15.0f;
+			}
 			TheGame.globals.g_GameMode.timeRemaining					= TheGame.globals.g_GameMode.timeRemainingLevelDefault;
 			// Snapshots that RestartLevel uses to roll back this level.
 			TheGame.globals.g_GameMode.livesAtLevelStart					= TheGame.globals.g_GameMode.lives;

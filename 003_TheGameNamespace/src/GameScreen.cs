@@ -94,7 +94,7 @@ public class GameScreen : Screen
 		
 		
 		Rectangle leftRect = new Rectangle(0,0, barwidth, viewport.Height);
-		Rectangle rightRect = new Rectangle(viewport.Width - barwidth, 0, viewport.Width, viewport.Height);
+		Rectangle rightRect = new Rectangle(viewport.Width - barwidth, 0, barwidth, viewport.Height);
 		
 		// No layer depth is passed, so depth is 0, the front under BackToFront sorting.
 		spriteBatch.Draw(sideBarOverlayTexture, leftRect, Color.Black);

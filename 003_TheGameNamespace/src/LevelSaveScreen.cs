@@ -40,9 +40,8 @@ public class LevelSaveScreen : MenuScreen
 
     public override void HandleMenuItemSelect(string menuItemName)
 	{
-		// Reads the list before checking the choice, so even "Load Level" needs a non-empty list
-		// and a valid index.
-		string curLevelName = TheGame.globals.g_GameMode.saveLevelNames[TheGame.globals.g_GameMode.currentSaveLevelIndex];
+		// With no names only "Load Level" is listed; StartLevel then finds no level to start.
+		string curLevelName = (TheGame.globals.g_GameMode.saveLevelNames != null && TheGame.globals.g_GameMode.saveLevelNames.Count > 0) ? TheGame.globals.g_GameMode.saveLevelNames[TheGame.globals.g_GameMode.currentSaveLevelIndex] : null;
 	
         PlaySound("MenuSelect");
 
@@ -65,7 +64,8 @@ public class LevelSaveScreen : MenuScreen
 
     public override void HandleMenuItemLeft(string menuItemName)
     {
-		string curLevelName = TheGame.globals.g_GameMode.saveLevelNames[TheGame.globals.g_GameMode.currentSaveLevelIndex];
+		// With no names only "Load Level" is listed, and left does nothing.
+		string curLevelName = (TheGame.globals.g_GameMode.saveLevelNames != null && TheGame.globals.g_GameMode.saveLevelNames.Count > 0) ? TheGame.globals.g_GameMode.saveLevelNames[TheGame.globals.g_GameMode.currentSaveLevelIndex] : null;
 		
         if (menuItemName == curLevelName)
         {
@@ -85,7 +85,7 @@ public class LevelSaveScreen : MenuScreen
 
     public override void HandleMenuItemRight(string menuItemName)
     {
-		string curLevelName = TheGame.globals.g_GameMode.saveLevelNames[TheGame.globals.g_GameMode.currentSaveLevelIndex];
+		string curLevelName = (TheGame.globals.g_GameMode.saveLevelNames != null && TheGame.globals.g_GameMode.saveLevelNames.Count > 0) ? TheGame.globals.g_GameMode.saveLevelNames[TheGame.globals.g_GameMode.currentSaveLevelIndex] : null;
 	
         if (menuItemName == curLevelName)
         {

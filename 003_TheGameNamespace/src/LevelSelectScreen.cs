@@ -146,7 +146,7 @@ public class LevelSelectScreen : MenuScreen
         {
         	bool canScroll = false;
         	
-        	// Last window start: campaignEndIndex 20 with 7 slots gives 13. Lists shorter than the
+        	// Last window start: campaignEndIndex 21 with 7 slots gives 14. Lists shorter than the
         	// window clamp it to 0.
         	int endIndex = TheGame.globals.g_GameMode.campaignEndIndex - numSlots;
         	
@@ -157,7 +157,7 @@ public class LevelSelectScreen : MenuScreen
         	
         	if(zeroSlotMenuIndex == endIndex)
         	{
-	        	if(currentMenuItem < (numSlots - 1))
+	        	if(currentMenuItem < (menuItems.Count - 1))
 	        	{
         			canScroll = true;
 				}

@@ -38,7 +38,7 @@ namespace TheGameNamespace
         {
             if (TheGame.globals.g_Screens.GetActiveScreen() == ScreenManager.ScreenType.SaveLevel)
             {
-                TheGame.globals.g_Screens.Update((float)(gameTime.ElapsedGameTime.Seconds));
+                TheGame.globals.g_Screens.Update((float)(gameTime.ElapsedGameTime.TotalSeconds));
                 return;
             }
 
@@ -76,14 +76,11 @@ namespace TheGameNamespace
             // Move the camera
             TheGame.globals.g_Camera.worldPos += newVelocity;
 
-            // The camera position is the cursor, and its tile is found by integer division. The
-            // division truncates toward zero, so with 64-unit tiles every position from -63 to 63
-            // maps to tile 0.
-            int mapX = (int)TheGame.globals.g_Camera.GetPos().X;
-            int mapY = (int)TheGame.globals.g_Camera.GetPos().Y;
+            // The camera position is the cursor, and its tile is found by division rounded down,
+            // so with 64-unit tiles a position from -64 to -1 is tile -1, outside the map.
             int mapTextureSize = TheGame.globals.g_Map.GetMapTextureSize();
-            mapX = mapX / mapTextureSize;
-            mapY = mapY / mapTextureSize;
+            int mapX = (int)System.Math.Floor(TheGame.globals.g_Camera.GetPos().X / mapTextureSize);
+            int mapY = (int)System.Math.Floor(TheGame.globals.g_Camera.GetPos().Y / mapTextureSize);
             TheGame.globals.g_Map.EditTilePos = new Point(mapX, mapY);
 
             // Every edit below indexes currentMap with mapX and mapY, so all editing is skipped
@@ -677,11 +674,9 @@ namespace TheGameNamespace
             line.Colour = Color.Red;
 
             Vector2 mapPos = TheGame.globals.g_Camera.GetPos();
-            int mapX = (int)TheGame.globals.g_Camera.GetPos().X;
-            int mapY = (int)TheGame.globals.g_Camera.GetPos().Y;
             int mapTextureSize = TheGame.globals.g_Map.GetMapTextureSize();
-            mapX = mapX / mapTextureSize;
-            mapY = mapY / mapTextureSize;
+            int mapX = (int)System.Math.Floor(TheGame.globals.g_Camera.GetPos().X / mapTextureSize);
+            int mapY = (int)System.Math.Floor(TheGame.globals.g_Camera.GetPos().Y / mapTextureSize);
 
             // Unlike Update, this check uses <=, so an outline is also drawn one tile past the
             // last row and column.

@@ -194,7 +194,9 @@ namespace TheGameNamespace
 
         protected Projectile CheckEnemyProjectileCollisionInternal(Vector2 start, Vector2 end, float radius, ref Vector2 intersectionPt, bool findClosest)
         {
-            // Scans from the newest projectile backward and returns the first one hit.
+            // Scans from the newest projectile backward and returns the first one hit, or with
+            // findClosest the hit projectile nearest the start.
+            Projectile closest = null;
             for (int i = nonPlayerProjectile.Count - 1; i >= 0; --i)
             {
                 // Projectiles already flagged are skipped, so one bullet cannot be hit twice
@@ -213,10 +215,14 @@ namespace TheGameNamespace
                 if (doesIntersect == false)
                     continue;
 
-                return nonPlayerProjectile[i];
+                if (findClosest == false)
+                    return nonPlayerProjectile[i];
+
+                if (closest == null || (nonPlayerProjectile[i].position - start).LengthSquared() < (closest.position - start).LengthSquared())
+                    closest = nonPlayerProjectile[i];
             }
 
-            return null;
+            return closest;
         }
 
         //Protected Members-----------

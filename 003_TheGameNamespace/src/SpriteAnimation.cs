@@ -62,7 +62,8 @@ namespace TheGameNamespace
 
         protected void UpdateInternal(float updateTime, bool playBackwards)
         {
-            if (isPlaying == false)
+            // With no frames the length is zero and the loops below would never end.
+            if (isPlaying == false || numFrames == 0)
                 return;
 
             // Total length in seconds; for example 10 frames at 15 FPS last about 0.67 seconds.

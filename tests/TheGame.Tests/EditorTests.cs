@@ -162,6 +162,30 @@ namespace TheGame.Tests
         }
 
         [Fact]
+        public void LevelSaveKeepsTheGunRotationOfASpinTurret()
+        {
+            string map = "Content/Levels/Survival30map.txt";
+            string enemies = "Content/Levels/Survival30enemy.txt";
+            string savedMap = File.ReadAllText(map);
+            string savedEnemies = File.ReadAllText(enemies);
+            try
+            {
+                // One Turret_Spin with its gun turned 1.5 radians.
+                File.WriteAllLines(enemies, new[] { "1", "160", "160", "1.5", "3" });
+                game.Run(() => globals.g_GameMode.currentSaveLevelIndex = 50);
+                game.Press(Buttons.Back);
+                game.Press(Buttons.X);
+                game.Press(Buttons.A);
+                Assert.Equal("1.5", File.ReadAllLines(enemies)[3]);
+            }
+            finally
+            {
+                File.WriteAllText(map, savedMap);
+                File.WriteAllText(enemies, savedEnemies);
+            }
+        }
+
+        [Fact]
         public void LevelSaveWritesTheLevelAndLoadLevelLoadsItBack()
         {
             string map = "Content/Levels/Survival30map.txt";

@@ -58,6 +58,20 @@ namespace TheGame.Tests
             });
         }
 
+        [Fact]
+        public void NextLevelGivesTheDifficultyTimeAsRestartDoes()
+        {
+            game.ToStartScreen();
+            game.Run(() =>
+            {
+                mode.StartGame(GameMode.GameType.Hard, 0);
+                mode.StartNextLevel();
+                Assert.Equal(mode.levelInitialTimes[1] - 15f, mode.timeRemaining);
+                mode.RestartLevel();
+                Assert.Equal(mode.levelInitialTimes[1] - 15f, mode.timeRemaining);
+            });
+        }
+
         [Theory]
         [InlineData(GameMode.GameType.Normal, 19, ScreenManager.ScreenType.Victory)]
         [InlineData(GameMode.GameType.Normal, 20, ScreenManager.ScreenType.EndGameVictory)]
