@@ -664,7 +664,7 @@ namespace TheGameNamespace
 
     public override void PlayDeathSound()
     {
-      TheGame.globals.g_Audio.PlaySound("ExplsionSmall");
+      TheGame.globals.g_Audio.PlaySound("ExplosionSmall");
     }
 
     public override void CreateDeathFX()
@@ -748,7 +748,7 @@ namespace TheGameNamespace
 
     public override void PlayDeathSound()
     {
-      TheGame.globals.g_Audio.PlaySound("ExplsionMedium");
+      TheGame.globals.g_Audio.PlaySound("ExplosionMedium");
     }
 
     public override void CreateDeathFX()

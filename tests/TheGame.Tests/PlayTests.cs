@@ -99,6 +99,17 @@ namespace TheGame.Tests
         }
 
         [Fact]
+        public void BreakableBarriersExplodeWithTheirSound()
+        {
+            PlayBegin();
+            Enemy small = PlaceEnemy(EnemyManager.EnemyType.BarrierBreakable_Small, new Vector2(640, 1504 - 250));
+            Enemy large = PlaceEnemy(EnemyManager.EnemyType.BarrierBreakable_Large, new Vector2(640, 1504 - 400));
+            game.Run(() => { small.ApplyDamage(100000); large.ApplyDamage(100000); });
+            Assert.True(game.Get(() => globals.g_Audio.activeGameSounds.Exists(s => s.soundName == "ExplosionSmall")));
+            Assert.True(game.Get(() => globals.g_Audio.activeGameSounds.Exists(s => s.soundName == "ExplosionMedium")));
+        }
+
+        [Fact]
         public void ChargedNukeDestroysAnEnemy()
         {
             PlayBegin();
