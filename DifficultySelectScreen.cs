@@ -201,10 +201,10 @@ namespace TheGameNamespace
             Vector2 pos = Vector2.Zero;
 
             // Draw the info background
-            pos.X = (float)TheGame.globals.g_Viewport.Width;
+            pos.X = TheGame.globals.g_Viewport.Width;
             pos.X -= background.Width;
             pos.X /= 2;
-            pos.Y = (float)TheGame.globals.g_Viewport.Height;
+            pos.Y = TheGame.globals.g_Viewport.Height;
             pos.Y -= background.Height;
             pos.Y /= 2;
             pos.X += background.Width;
@@ -216,7 +216,7 @@ namespace TheGameNamespace
 
             // Draw the info string
             Vector2 stringPos = Vector2.Zero;
-            stringPos.X = (float)pos.X;
+            stringPos.X = pos.X;
             stringPos.X += 20.0f;
             stringPos.Y = TheGame.globals.g_Viewport.Height / 2;
             stringPos.Y -= background.Height / 2;

@@ -185,10 +185,10 @@ namespace TheGameNamespace
             int degrees = (int)((rotation * 180.0f) / (float)Math.PI);
             // A degreesToDigitize of zero would divide by zero.
             int convert = TheGame.globals.g_Defines.degreesToDigitize;
-            degrees += (int)(convert / 2);
+            degrees += convert / 2;
             degrees /= convert;
             degrees *= convert;
-            rotation = ((float)(degrees) / 180.0f * (float)Math.PI);
+            rotation = (degrees / 180.0f * (float)Math.PI);
 
             return rotation;
         }

@@ -45,8 +45,8 @@ public class GameScreen : Screen
 
         // Divide by the scale so the matrix brings drawPos back to screen pixels, truncated to
         // whole units. With scale 2, X 640 becomes 320.
-        drawPos.X = (int)((float)drawPos.X * (1.0f / TheGame.globals.g_Defines.gameScreenScale));
-        drawPos.Y = (int)((float)drawPos.Y * (1.0f / TheGame.globals.g_Defines.gameScreenScale));
+        drawPos.X = (int)(drawPos.X * (1.0f / TheGame.globals.g_Defines.gameScreenScale));
+        drawPos.Y = (int)(drawPos.Y * (1.0f / TheGame.globals.g_Defines.gameScreenScale));
 
         // With BackToFront sorting, overlap comes from the layer depth passed to each call, not
         // from the order of these calls.

@@ -59,7 +59,7 @@ namespace TheGameNamespace
         public int maxTrialLevelIndex             = 3;
 
         public float bulletRadiusSmall            = 15f;
-        public float bulletRandomAngle            = (float)Math.PI / (float)15.0f;
+        public float bulletRandomAngle            = (float)Math.PI / 15.0f;
 
         /// <summary>
         /// Written as 150.1 rather than 150 so the extra tenth absorbs the first update, per the

@@ -133,10 +133,10 @@ namespace TheGameNamespace
                 screenFlashRect.Y = 0;
                 screenFlashRect.Height = TheGame.globals.g_Viewport.Height;
                 Color flashColor = Color.White;
-                flashColor.A = (byte)((float)(128f) * (1f - ((TheGame.globals.g_Defines.screenFlashTime - screenFlashTimer))));
+                flashColor.A = (byte)(128f * (1f - ((TheGame.globals.g_Defines.screenFlashTime - screenFlashTimer))));
                 Console.WriteLine("Alpha is {0}", flashColor.A);
                 // Alpha ends fixed at 128 whatever the computed fade gave.
-                flashColor.A = (byte)(128);
+                flashColor.A = 128;
                 spriteBatch.Draw(screenFlashTexture, screenFlashRect, flashColor);
             }
         }

@@ -606,8 +606,8 @@ namespace TheGameNamespace
             // Enemies snap to the centre of the cursor's tile. For example, with 64-unit tiles and
             // the camera at X = 130: tile 2, then 128 + 32 = 160.
             Vector2 offset;
-            offset.X = (int)mapTextureSize/2;
-            offset.Y = (int)mapTextureSize/2;
+            offset.X = mapTextureSize/2;
+            offset.Y = mapTextureSize/2;
             mapX = mapX / mapTextureSize;
             mapY = mapY / mapTextureSize;
             enemy.pos.X = mapX * mapTextureSize + offset.X;

@@ -67,7 +67,7 @@ namespace TheGameNamespace
                 return;
 
             // Total length in seconds; for example 10 frames at 15 FPS last about 0.67 seconds.
-            float animLength = ((float)numFrames) / FPS;
+            float animLength = numFrames / FPS;
             if (playBackwards == false)
             {
                 currentTime += updateTime;
