@@ -334,37 +334,31 @@ namespace TheGameNamespace
             {
                 leftStickState = joystick.left;
             }
-            KeyboardState state2 = Keyboard.GetState();
-            if (state2.IsKeyDown(Keys.D))
+            if (state.IsKeyDown(Keys.D))
             {
                 leftStickState = joystick.right;
             }
-            KeyboardState state3 = Keyboard.GetState();
-            if (state3.IsKeyDown(Keys.W))
+            if (state.IsKeyDown(Keys.W))
             {
                 leftStickState = joystick.up;
             }
-            KeyboardState state4 = Keyboard.GetState();
-            if (state4.IsKeyDown(Keys.S))
+            if (state.IsKeyDown(Keys.S))
             {
                 leftStickState = joystick.down;
             }
-            KeyboardState state5 = Keyboard.GetState();
-            if (state5.IsKeyDown(Keys.J))
+            if (state.IsKeyDown(Keys.J))
             {
                 rightStickState = joystick.left;
             }
-            KeyboardState state6 = Keyboard.GetState();
-            if (state6.IsKeyDown(Keys.L))
+            if (state.IsKeyDown(Keys.L))
             {
                 rightStickState = joystick.right;
             }
-            KeyboardState state7 = Keyboard.GetState();
-            if (state7.IsKeyDown(Keys.I))
+            if (state.IsKeyDown(Keys.I))
             {
                 rightStickState = joystick.up;
             }
-            if (Keyboard.GetState().IsKeyDown(Keys.K))
+            if (state.IsKeyDown(Keys.K))
             {
                 rightStickState = joystick.down;
             }
