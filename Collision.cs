@@ -204,29 +204,29 @@ namespace TheGameNamespace
         public static bool CollidePtToLineSegment(Vector2 pt, Vector2 start, Vector2 end, float radius, ref Vector2 intersectionPt)
         {
             //check perpendicularlity
-            //square u = (x2-x1, y2-y1)
-            //square v = (x-x1, y-y1)
+            //vector u = (x2-x1, y2-y1)
+            //vector v = (x-x1, y-y1)
             //dot product should = 0 for perpendicular
 
-            //turn square v into square w to make thinking about this easier
-            //square of ray
-            Vector2 square_w = end - start;
+            //turn vector v into vector w to make thinking about this easier
+            //vector of ray
+            Vector2 w = end - start;
 
             //length of ray
-            float rayLength = square_w.Length();
+            float rayLength = w.Length();
 
-            //square of ray, normalized
-            square_w.Normalize();
+            //vector of ray, normalized
+            w.Normalize();
 
             //dot product gives us the length traveled along our ray of the intersecting point
-            float distCalc = Vector2.Dot(square_w, (pt - start));
+            float distCalc = Vector2.Dot(w, (pt - start));
 
             //if the intersecting point is not contained within the ray, it can't collide
             if (distCalc < 0 || distCalc > rayLength)
                 return false;
 
             //multiply the distance traveled to find the perpendicular intersecting point
-            intersectionPt = start + square_w * distCalc;
+            intersectionPt = start + w * distCalc;
             Vector2 testLengthVec = pt - intersectionPt;
             if (testLengthVec.Length() < radius)
             {

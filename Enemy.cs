@@ -144,9 +144,9 @@ namespace TheGameNamespace
 
         public virtual void CreateDeathDecal()
         {
-            Decal temp = TheGame.globals.g_Decals.CreateDecal(DecalManager.DecalType.SmallRubble, true);
-            temp.position = pos;
-            temp.rotation = rotation;
+            Decal decal = TheGame.globals.g_Decals.CreateDecal(DecalManager.DecalType.SmallRubble, true);
+            decal.position = pos;
+            decal.rotation = rotation;
         }
 
         public virtual void CreateDeathFX()

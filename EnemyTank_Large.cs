@@ -100,9 +100,9 @@ namespace TheGameNamespace
             Decal decal = TheGame.globals.g_Decals.CreateDecal(DecalManager.DecalType.TankLargeBaseRubble, true);
             decal.position = pos;
             decal.rotation = rotation;
-            Decal decal02 = TheGame.globals.g_Decals.CreateDecal(DecalManager.DecalType.TankLargeTurretRubble, true);
-            decal02.position = pos;
-            decal02.rotation = turretRotation;
+            Decal turretDecal = TheGame.globals.g_Decals.CreateDecal(DecalManager.DecalType.TankLargeTurretRubble, true);
+            turretDecal.position = pos;
+            turretDecal.rotation = turretRotation;
            
         }
 
@@ -243,8 +243,8 @@ namespace TheGameNamespace
                         break;
                     }
 
-                    Enemy missileTest = TheGame.globals.g_Enemies.CheckCollision(oldPos, pos, radius, ref newHeading, false, this, false);
-                    if (missileTest != null && missileTest != this)
+                    Enemy hitEnemy = TheGame.globals.g_Enemies.CheckCollision(oldPos, pos, radius, ref newHeading, false, this, false);
+                    if (hitEnemy != null && hitEnemy != this)
                     {
                         stateTime = 1.5f;
                         pos = oldPos;

@@ -185,8 +185,8 @@ namespace TheGameNamespace
               
             }
 
-            Enemy missileTest = TheGame.globals.g_Enemies.CheckCollision(oldPos, pos, radius, ref newHeading, false, this, false);
-            if (missileTest != null && missileTest != this)
+            Enemy hitEnemy = TheGame.globals.g_Enemies.CheckCollision(oldPos, pos, radius, ref newHeading, false, this, false);
+            if (hitEnemy != null && hitEnemy != this)
             {
                 idleTime = 1.5f + (float)(TheGame.globals.g_Random.NextDouble());
                 pos = oldPos;

@@ -1006,33 +1006,33 @@ namespace TheGameNamespace
       collisionFlags |= CollisionFlags.Tank;
 
       Vector2[] bulletPos = new Vector2[3];
-      Vector2 temp = Vector2.Zero;
+      Vector2 sideways = Vector2.Zero;
       // Rotating the heading 90 degrees as (-Y, X) gives the sideways axis across the gun.
-      temp.Y = attackValues.attackHeading.X;
-      temp.X = -attackValues.attackHeading.Y;
-      temp.Normalize();
+      sideways.Y = attackValues.attackHeading.X;
+      sideways.X = -attackValues.attackHeading.Y;
+      sideways.Normalize();
       
-      Vector2 temp2 = attackValues.attackHeading;
-      temp2 *= -1;
-      temp2.Normalize();
-      temp2 *= 10;
+      Vector2 behind = attackValues.attackHeading;
+      behind *= -1;
+      behind.Normalize();
+      behind *= 10;
       // The side guns sit 43 units to either side of centre and 10 units behind it, against the
       // heading.
-      temp *= 43;
+      sideways *= 43;
 
       bulletPos[0] = pos;
       bulletPos[1] = pos;
       bulletPos[2] = pos;
 
-      bulletPos[0] += temp;
-      bulletPos[0] += temp2;
+      bulletPos[0] += sideways;
+      bulletPos[0] += behind;
 
-      bulletPos[2] -= temp;
-      bulletPos[2] += temp2;
+      bulletPos[2] -= sideways;
+      bulletPos[2] += behind;
 
       // Normalized again so the sideways nudge below is a fixed 0.15. That tilts each side shot
       // outward by about atan(0.15), roughly 8.5 degrees.
-      temp.Normalize();
+      sideways.Normalize();
 
       for (int i = 0; i < 3; i++)
       {
@@ -1052,11 +1052,11 @@ namespace TheGameNamespace
 
         if (i == 0)
         {
-          projectile.heading += temp * 0.15f;
+          projectile.heading += sideways * 0.15f;
         }
         if (i == 2)
         {
-          projectile.heading -= temp * 0.15f;
+          projectile.heading -= sideways * 0.15f;
         }
 
         projectile.speed = TheGame.globals.g_Defines.projectileSpeed;

@@ -64,7 +64,7 @@ namespace TheGameNamespace
         //-----------------------------------------------------------------------------
         // MapEditor DrawEditPanels()
         //-----------------------------------------------------------------------------
-        public void DrawEditPanels( GameTime gameTime, SpriteBatch sb, GraphicsDevice graDevice, Vector2 screenpos )
+        public void DrawEditPanels( GameTime gameTime, SpriteBatch sb, GraphicsDevice graphicsDevice, Vector2 screenpos )
         {
             // Three edit panels side by side at x = 0, 336 and 640.
             sb.Draw( editbox, new Vector2( 0, 0 ), Color.White );

@@ -23,7 +23,7 @@ namespace  TheGameNamespace
 
         public float nukeTestScale;
 
-        protected bool initalBlastCreated;
+        protected bool initialBlastCreated;
         public bool isPlayerProjectile = true;  //for game modes
         protected float drawScale = 1.0f;
 
@@ -42,7 +42,7 @@ namespace  TheGameNamespace
             // Scales the texture so its half width matches nukeRadius at full size.
             drawScale = TheGame.globals.g_Defines.nukeRadius / texCenter.X;
             currentRadius = 0.0f;
-            initalBlastCreated = false;
+            initialBlastCreated = false;
         }
 
         public override bool ShouldDraw()
@@ -80,9 +80,9 @@ namespace  TheGameNamespace
         public override void Update(float updateTime)
         {
             // A small explosion effect is created once, on the first update.
-            if (!initalBlastCreated)
+            if (!initialBlastCreated)
             {
-                initalBlastCreated = true;
+                initialBlastCreated = true;
                 FX fx = TheGame.globals.g_FX.CreateFX(FXManager.FXType.Explosion_Small);
                 //center it on our bullet
                 fx.SetPos(position);
